@@ -79,7 +79,7 @@ namespace Fract
 
 		public override bool HandleGesture(PixGesture gesture)
 		{
-			if (gesture.GestureType == EPixGestureType.Tap)
+			if (gesture.GestureType == EPixGestureType.Tapped)
 			{
 				// Taps are handled here and not passed to the base, so they do not also reach the
 				// flip list.
