@@ -100,6 +100,9 @@ namespace Fract
 			PixGameBase.InputManager.AddMapping( "ModifySeed", new ButtonMapping(
 				GamePadButtons.Square ) );
 
+			PixGameBase.InputManager.AddMapping( "ToggleFullRender", new ButtonMapping(
+				GamePadButtons.R ) );
+
 			// Created after content loads and before the states that use it through
 			// FractGame.Instance.Renderer.
 			Renderer = new FractalRenderer();
