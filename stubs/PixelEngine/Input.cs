@@ -23,7 +23,6 @@ namespace PixelEngine
 	{
 		Dictionary<string, ButtonMapping> mappings = new Dictionary<string, ButtonMapping>();
 		Dictionary<string, Func<GamePadData, float>> axes = new Dictionary<string, Func<GamePadData, float>>();
-		Dictionary<GamePadButtons, PixImage> buttonImages = new Dictionary<GamePadButtons, PixImage>();
 		TouchGestures touchGestures = new TouchGestures();
 		GamePadData pad;
 		bool cleared;
@@ -55,10 +54,10 @@ namespace PixelEngine
 			axes["LookUpDown"] = data => data.AnalogRightY;
 		}
 
-		public void SetButtonImage(GamePadButtons button, PixImage image)
-		{
-			buttonImages[button] = image;
-		}
+		/// <summary>
+		/// The image only draws the button's prompt, so the stand-in keeps none.
+		/// </summary>
+		public void SetButtonImage(GamePadButtons button, PixImage image) { }
 
 		/// <summary>
 		/// Takes the device's state for the next frame.
