@@ -3,7 +3,6 @@ using Sce.PlayStation.Core.Graphics;
 using Microsoft.Xna.Framework;
 using Vector2 = Microsoft.Xna.Framework.Vector2;
 using Vector3 = Sce.PlayStation.Core.Vector3;
-using Vector2XNA = Microsoft.Xna.Framework.Vector2;
 using Vector3XNA = Microsoft.Xna.Framework.Vector3;
 using Vector2PSM = Sce.PlayStation.Core.Vector2;
 
@@ -21,7 +20,7 @@ namespace Fract
 
         int isJuliaParameter;
         int juliaParameter;
-        int startPostionParameter;
+        int startPositionParameter;
         int sizeParameter;
         int colorScaleParameter;
 
@@ -42,7 +41,7 @@ namespace Fract
 
             isJuliaParameter = fractalShader.FindUniform("IsJulia");
             juliaParameter = fractalShader.FindUniform("JuliaSeed");
-            startPostionParameter = fractalShader.FindUniform("StartPostion");
+            startPositionParameter = fractalShader.FindUniform("StartPostion");
             sizeParameter = fractalShader.FindUniform("Size");
             colorScaleParameter = fractalShader.FindUniform("ColorScale");
         }
@@ -51,7 +50,7 @@ namespace Fract
         /// When renderTarget is null, the shader draws straight to the screen at full size. In both
         /// cases the screen framebuffer and full viewport are restored afterwards.
         /// </summary>
-        public void Render(FractalRenderTarget renderTarget, Vector2 julia, Vector2 startPostion, Vector2 size)
+        public void Render(FractalRenderTarget renderTarget, Vector2 julia, Vector2 startPosition, Vector2 size)
         {
             if (renderTarget != null)
             {
@@ -77,19 +76,19 @@ namespace Fract
 
             fractalBatch.Begin(true);
 
-            Vector2PSM sv = new Vector2PSM(startPostion.X, startPostion.Y);
-            fractalShader.SetUniformValue(startPostionParameter, ref sv);
+            Vector2PSM startPositionPSM = new Vector2PSM(startPosition.X, startPosition.Y);
+            fractalShader.SetUniformValue(startPositionParameter, ref startPositionPSM);
 
             fractalShader.SetUniformValue(isJuliaParameter, IsJulia ? 1 : 0);
 
-            Vector2PSM cs = new Vector2PSM(julia.X, julia.Y);
-            fractalShader.SetUniformValue(juliaParameter, ref cs);
+            Vector2PSM juliaPSM = new Vector2PSM(julia.X, julia.Y);
+            fractalShader.SetUniformValue(juliaParameter, ref juliaPSM);
 
-            Vector2PSM size2 = new Vector2PSM(size.X, size.Y);
-            fractalShader.SetUniformValue(sizeParameter, ref size2);
+            Vector2PSM sizePSM = new Vector2PSM(size.X, size.Y);
+            fractalShader.SetUniformValue(sizeParameter, ref sizePSM);
 
-            Vector3 cs2 = new Vector3(ColorScale.X, ColorScale.Y, ColorScale.Z);
-            fractalShader.SetUniformValue(colorScaleParameter, ref cs2);
+            Vector3 colorScalePSM = new Vector3(ColorScale.X, ColorScale.Y, ColorScale.Z);
+            fractalShader.SetUniformValue(colorScaleParameter, ref colorScalePSM);
 
             // Render the whole screen
             fractalBatch.Draw(screenImage, 0, 0, 0.5f, PixColor.White, 1.0f);
