@@ -150,11 +150,11 @@ namespace Fract
 			// bottom-right, which includes a partly covered last tile.
 			topLeft = new Vector2( (float)Math.Floor( topLeft.X ), (float)Math.Floor( topLeft.Y ) );
 
-			for( int row = (int)topLeft.X; row < bottomRight.X; ++row )
+			for( int tileX = (int)topLeft.X; tileX < bottomRight.X; ++tileX )
 			{
-				for( int col = (int)topLeft.Y; col < bottomRight.Y; ++col )
+				for( int tileY = (int)topLeft.Y; tileY < bottomRight.Y; ++tileY )
 				{
-					bool added = RequireTile( zoomLevel, row, col, forceAll );
+					bool added = RequireTile( zoomLevel, tileX, tileY, forceAll );
 					if( !added )
 					{
 						allRenderedAndInRange = false;

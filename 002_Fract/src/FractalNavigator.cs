@@ -333,10 +333,10 @@ or hold the bottom-left corner and drag the screen.",
 
         public void UpdateCamera()
         {
-            Vector2 topLeft = Map.FractalToScreen(Map.Center);
+            Vector2 center = Map.FractalToScreen(Map.Center);
 
-            scene.CameraX = topLeft.X - PixGame.Instance.ScreenWidth / 2;
-            scene.CameraY = topLeft.Y - PixGame.Instance.ScreenHeight / 2;
+            scene.CameraX = center.X - PixGame.Instance.ScreenWidth / 2;
+            scene.CameraY = center.Y - PixGame.Instance.ScreenHeight / 2;
         }
 
         public override void PostDraw()

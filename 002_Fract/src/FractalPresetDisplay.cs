@@ -64,14 +64,14 @@ namespace Fract
 			screenArea /= (float)Math.Min(FractalWidth, FractalHeight);
 			// Moves from the preset's centre to the corner of the view, with the view size scaled
 			// by Zoom.
-			var center = preset.Center - screenArea / 2 * preset.Zoom;
+			var startPosition = preset.Center - screenArea / 2 * preset.Zoom;
 			var area = screenArea * preset.Zoom;
 
 			// The renderer is shared, so its colour and Julia settings must be set for this preset
 			// before each render.
 			FractGame.Instance.Renderer.ColorScale = preset.ColorScale;
 			FractGame.Instance.Renderer.IsJulia = preset.IsJulia;
-			FractGame.Instance.Renderer.Render(renderTarget, preset.JuliaSeed, center, area);
+			FractGame.Instance.Renderer.Render(renderTarget, preset.JuliaSeed, startPosition, area);
 
 			fractalImage.Image = new PixImage(renderTarget.RenderTarget);
 			Rendered = true;

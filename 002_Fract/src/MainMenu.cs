@@ -45,10 +45,10 @@ namespace Fract
 			logo.VerticalPadding = 20;
 			mainStack.Children.Add(logo);
 
-			UIElementWrapper presetHeight = new UIElementWrapper();
-			presetHeight.VerticalAlignment = EVerticalAlignment.Middle;
-			presetHeight.HorizontalAlignment = EHorizontalAlignment.Center;
-			mainStack.Children.Add(presetHeight);
+			UIElementWrapper presetWrapper = new UIElementWrapper();
+			presetWrapper.VerticalAlignment = EVerticalAlignment.Middle;
+			presetWrapper.HorizontalAlignment = EHorizontalAlignment.Center;
+			mainStack.Children.Add(presetWrapper);
 
 			presetFlipList = new FlipList(260);
 			presetFlipList.SwipeSound = "Swipe";
@@ -57,7 +57,7 @@ namespace Fract
 			presetFlipList.Height = FractalPresetDisplay.FractalHeight + 10;
 			presetFlipList.HorizontalAlignment = EHorizontalAlignment.Center;
 			presetFlipList.VerticalAlignment = EVerticalAlignment.Top;
-			presetHeight.Child = presetFlipList;
+			presetWrapper.Child = presetFlipList;
 
 			// Flip list children are added in the same order as FractalPreset.Presets, so an index
 			// in one matches the other.
@@ -119,9 +119,9 @@ namespace Fract
 			catch {}
 		}
 
-		private void PresetSelected(FractalPresetDisplay preset)
+		private void PresetSelected(FractalPresetDisplay presetDisplay)
 		{
-			preset.StartNavigator();
+			presetDisplay.StartNavigator();
 		}
 
 		private void ShowAbout()
@@ -170,9 +170,9 @@ namespace Fract
 
 			// Thumbnails are rendered after the frame is drawn, and only once each, so presets
 			// added later are rendered when they first appear.
-			foreach (FractalPresetDisplay preset in presetFlipList.Children)
-				if (!preset.Rendered)
-					preset.Render();
+			foreach (FractalPresetDisplay presetDisplay in presetFlipList.Children)
+				if (!presetDisplay.Rendered)
+					presetDisplay.Render();
 		}
 	}
 }

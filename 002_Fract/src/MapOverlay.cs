@@ -70,7 +70,7 @@ namespace Fract
 
             float dist = 0.02f * (float)Math.Log(Map.Zoom + 1);
 
-            Vector2 val = Vector2.Zero;
+            Vector2 moveDelta = Vector2.Zero;
 
             Vector2 seedDelta = Vector2.Zero;
 
@@ -85,11 +85,11 @@ namespace Fract
             else
             {
                 // Map movement
-                val = new Vector2(
+                moveDelta = new Vector2(
                     PixGameBase.InputManager.GetAxis("MoveLeftRight"),
                     -PixGameBase.InputManager.GetAxis("MoveUpDown"))
                     * dist;
-                Map.Center += val;
+                Map.Center += moveDelta;
             }
 
             // Changing the seed invalidates every tile, so a full quick render is requested.
