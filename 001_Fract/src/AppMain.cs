@@ -11,7 +11,7 @@ namespace Fract
             // The host is created first because the game's size comes from its ScreenWidth and
             // ScreenHeight.
             PSMHost host = new PSMHost();
-            FractGame game = new Fract.FractGame(host.ScreenWidth, host.ScreenHeight, true);
+            FractGame game = new FractGame(host.ScreenWidth, host.ScreenHeight, true);
             // Main never returns; the loop below keeps pumping events and updating the host.
             host.StartGame(game);
 

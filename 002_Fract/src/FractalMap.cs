@@ -131,15 +131,14 @@ namespace Fract
 		{
 			bool allRenderedAndInRange = true;
 
-			Vector2 renderDimensions = new Vector2( (float)PixGameBase.Instance.ScreenWidth, (float)PixGameBase.Instance.ScreenHeight );
+			Vector2 renderDimensions = new Vector2( PixGameBase.Instance.ScreenWidth, PixGameBase.Instance.ScreenHeight );
 			// Dividing by the shorter side gives a value of 1 on that side, so the region is Zoom
 			// fractal units across it.
 			renderDimensions = renderDimensions / Math.Min( PixGameBase.Instance.ScreenWidth, PixGameBase.Instance.ScreenHeight );
 			renderDimensions *= padding;
 
 			Vector2 topLeft = Center - 0.5f * renderDimensions * Zoom;
-			Vector2 renderRegion2 = renderDimensions * Zoom;
-			Vector2 bottomRight = topLeft + renderRegion2;
+			Vector2 bottomRight = topLeft + renderDimensions * Zoom;
 
 			float tileSize = FractalTileSize / (float)Math.Pow( 2, zoomLevel );
 

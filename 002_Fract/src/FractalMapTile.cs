@@ -60,10 +60,10 @@ namespace Fract
 
 			float alpha = 1f;
 
-			FractalNavigator instance = FractalNavigator.Instance as FractalNavigator;
+			FractalNavigator instance = FractalNavigator.Instance;
 			// A ratio above 1 means the view is zoomed in past this tile's level, so the tile is
 			// drawn enlarged.
-			float relativeScale = actualZoom / (float)instance.Map.Zoom;
+			float relativeScale = actualZoom / instance.Map.Zoom;
 			renderTarget.Draw( TileX * FractalMap.TileSize * relativeScale,
 				TileY * FractalMap.TileSize * relativeScale,
 				1f / ( Zoom + 2 ),

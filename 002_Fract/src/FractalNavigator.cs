@@ -352,7 +352,7 @@ or hold the bottom-left corner and drag the screen.",
                     // Aspect ratio over the shorter side, so the shorter screen axis spans exactly
                     // Zoom fractal units. For example, 960x544 gives (1.76, 1.0).
                     Vector2 ratio = new Vector2(PixGame.Instance.ScreenWidth, PixGame.Instance.ScreenHeight);
-                    ratio /= (float)Math.Min(PixGame.Instance.ScreenWidth, PixGame.Instance.ScreenHeight);
+                    ratio /= Math.Min(PixGame.Instance.ScreenWidth, PixGame.Instance.ScreenHeight);
 
                     // Top-left corner of the visible region, half the span left of and above
                     // Center.
@@ -382,7 +382,7 @@ or hold the bottom-left corner and drag the screen.",
             if (renderFullResolution)
             {
                 Vector2 ratio = new Vector2(PixGame.Instance.ScreenWidth, PixGame.Instance.ScreenHeight);
-                ratio /= (float)Math.Min(PixGame.Instance.ScreenWidth, PixGame.Instance.ScreenHeight);
+                ratio /= Math.Min(PixGame.Instance.ScreenWidth, PixGame.Instance.ScreenHeight);
 
                 Vector2 startPosition = Map.Center - ratio / 2 * Map.Zoom;
                 Vector2 size = ratio * Map.Zoom;

@@ -35,10 +35,9 @@ namespace Fract
 			elementWrapper.VerticalPadding = 4;
 			Children.Add(elementWrapper);
 
-			ImageElement image = new ImageElement();
-			image.Width = FractalWidth;
-			image.Height = FractalHeight;
-			fractalImage = image;
+			fractalImage = new ImageElement();
+			fractalImage.Width = FractalWidth;
+			fractalImage.Height = FractalHeight;
 			elementWrapper.Child = fractalImage;
 
 			outline = new NinePatch(PixGame.Instance.GetImage("PresetOutline"));
@@ -61,7 +60,7 @@ namespace Fract
 
 			var screenArea = new Microsoft.Xna.Framework.Vector2(FractalWidth, FractalHeight);
 			// Normalises the view so the shorter side is 1 unit: 240x136 becomes about 1.76x1.
-			screenArea /= (float)Math.Min(FractalWidth, FractalHeight);
+			screenArea /= Math.Min(FractalWidth, FractalHeight);
 			// Moves from the preset's centre to the corner of the view, with the view size scaled
 			// by Zoom.
 			var startPosition = preset.Center - screenArea / 2 * preset.Zoom;

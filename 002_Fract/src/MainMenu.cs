@@ -32,7 +32,7 @@ namespace Fract
 			backgroundImage = new ImageElement(backgroundTexture);
 			// Scales the gradient by the longer screen side so one image covers the screen in
 			// either orientation.
-			backgroundImage.Scale = (float)Math.Max(PixGame.Instance.ScreenWidth, PixGame.Instance.ScreenHeight) / (float)backgroundTexture.Width;
+			backgroundImage.Scale = (float)Math.Max(PixGame.Instance.ScreenWidth, PixGame.Instance.ScreenHeight) / backgroundTexture.Width;
 			mainDock.Children.Add(backgroundImage);
 
 			VerticalStack mainStack = new VerticalStack();

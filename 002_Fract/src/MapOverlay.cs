@@ -49,10 +49,8 @@ namespace Fract
                 return;
             }
 
-            float zoomValue = 0.0f;
-
             // Zoom
-            zoomValue = -PixGameBase.InputManager.GetAxis("LookUpDown") * 0.01f;
+            float zoomValue = -PixGameBase.InputManager.GetAxis("LookUpDown") * 0.01f;
             // A smaller Zoom means a smaller visible span, so dividing zooms in. Dividing by 1
             // plus the magnitude keeps the step symmetric with zooming out.
             if (zoomValue < 0)
