@@ -103,9 +103,9 @@ namespace Fract
                 Map.Zoom = minZoom;
                 FractalNavigator.Instance.ShowZoomWarning();
             }
-            else if (Map.Zoom > 10.0f)
+            else if (Map.Zoom > FractalMap.MaxZoom)
             {
-                Map.Zoom = 10.0f;
+                Map.Zoom = FractalMap.MaxZoom;
             }
         }
 
